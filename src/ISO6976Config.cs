@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace PelteTor.Modules.ISO6976
 {
     /// <summary>
-    /// Numbered from 1, so a default-initialised value of 0 matches no member.
+    /// Numbered from 1; a first run sets Chinese, as a default-initialised 0 matches no member.
     /// </summary>
     public enum LanguageType
     {

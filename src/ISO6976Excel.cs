@@ -36,6 +36,7 @@ namespace PelteTor.Modules.ISO6976
             Init();
         }
         Sheets sheets;
+        Task sheetsLoad;
 
         private void Init()
         {
@@ -60,11 +61,11 @@ namespace PelteTor.Modules.ISO6976
                 ISO6976Config.CombustionTemperature = 15;
                 ISO6976Config.MeteringTemperature = 15;
                 ISO6976Config.tables = GetTables();
+                ISO6976Config.LanguageType = LanguageType.Chinese;
             }
 
-            // The sheet model loads in the background; GetP called before this finishes finds
-            // sheets null.
-            Task.Run(() =>
+            // The sheet model loads in the background; GetP waits for it to finish.
+            sheetsLoad = Task.Run(() =>
             {
       
                 sheets = new Sheets();
@@ -116,6 +117,21 @@ namespace PelteTor.Modules.ISO6976
         }
         public void SetISO6976(ISO6976Config iSO6976)
         {
+            ISO6976Config = iSO6976;
+            var Summary = workbook.GetSheet("Summary");
+            SetValue(Summary.GetRow(1).GetCell(2), typeof(double), iSO6976.CombustionTemperature);
+            SetValue(Summary.GetRow(2).GetCell(2), typeof(double), iSO6976.MeteringTemperature);
+            SetValue(Summary.GetRow(3).GetCell(2), typeof(string), iSO6976.InputComposition);
+            for (int i = 0; i < 60; i++)
+            {
+                var row = Summary.GetRow(8 + i);
+                var x = i < iSO6976.UserDefineds.Count ? iSO6976.UserDefineds[i] : null;
+                var t = iSO6976.tables.FirstOrDefault(a => x != null && x.Component == a.UserName);
+                SetValue(row.GetCell(1), x == null ? null : typeof(string), t != null ? t.Name1 : x?.Component);
+                SetValue(row.GetCell(2), x == null ? null : typeof(double), x?.xi);
+                SetValue(row.GetCell(3), x == null ? null : typeof(double), x?.u_xi);
+            }
+            SetValue(workbook.GetSheet("Auxilary data").GetRow(9).GetCell(2), typeof(double), iSO6976.PressureKPa);
         }
 
         /// <summary>
@@ -285,6 +301,7 @@ namespace PelteTor.Modules.ISO6976
                 }
             });
 
+           sheetsLoad.Wait();
            return sheets.GetP(pressureKPa, t1, t2, userDefineds);
         }
 

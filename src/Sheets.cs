@@ -67,7 +67,7 @@ namespace PelteTor.Modules.ISO6976
                         var cell = row.GetCell(colIndex);
                         if (cell != null)
                         {
-                            table[rowIndex, colIndex] = (ExcelHelp.GetValue(cell));
+                            table[rowIndex, colIndex] = ExcelHelp.GetValue(cell);
                         }
                     }
                 }
@@ -121,7 +121,8 @@ namespace PelteTor.Modules.ISO6976
                 t1_kelvin += t1;
             }
             table[6, 2] = t1_kelvin;
-            // Type code 2 reads row 20, column 1; this value is the water term used by UpdateHcN.
+            // Type code 2 reads row 20, column 1; this value is L°, the enthalpy of vaporisation
+            // of water used by UpdateHcN.
             table[14, 2] = table[18 + t1_type,1];
 
         }
@@ -161,15 +162,15 @@ namespace PelteTor.Modules.ISO6976
             }
 
             table[7, 2] = t2_kelvin;
-            // The molar mass term used by UpdateG is read from column 3 of row 18 plus the type
-            // code.
+            // The compression factor of air used by UpdateG is read from column 3 of row 18 plus
+            // the type code.
             table[12, 2] = table[18 + t2_type, 3];
 
-            // Must run after SetPressureKPa. Result = table[10,2] × T / p / 1000; for example
+            // Must run after SetPressureKPa. Molar volume V = R × T / p / 1000; for example
             // 8.314462618 × 288.15 / 101.325 / 1000 ≈ 0.02364.
-            var pressure = Convert.ToDouble(table[10, 2]);
-            var kpa = Convert.ToDouble(table[9, 2]);
-            table[13, 2] = pressure * t2_kelvin / kpa / 1000;
+            var gas_constant = Convert.ToDouble(table[10, 2]);
+            var pressureKPa = Convert.ToDouble(table[9, 2]);
+            table[13, 2] = gas_constant * t2_kelvin / pressureKPa / 1000;
         }
     }
     class Sheet_Compositions
@@ -191,7 +192,7 @@ namespace PelteTor.Modules.ISO6976
                         var cell = row.GetCell(colIndex);
                         if (cell != null)
                         {
-                            table[rowIndex, colIndex] = (ExcelHelp.GetValue(cell));
+                            table[rowIndex, colIndex] = ExcelHelp.GetValue(cell);
                         }
                     }
                 }
@@ -264,7 +265,7 @@ namespace PelteTor.Modules.ISO6976
                         var cell = row.GetCell(colIndex);
                         if (cell != null)
                         {
-                            table[rowIndex, colIndex] = (ExcelHelp.GetValue(cell));
+                            table[rowIndex, colIndex] = ExcelHelp.GetValue(cell);
                         }
                     }
                 }
@@ -287,7 +288,7 @@ namespace PelteTor.Modules.ISO6976
 
         /// <summary>
         /// Per component row: j, name, xi, u_xi, then Mi, s term and Hc term from Tables in columns
-        /// 4 to 6, plus Mi and Mi×xi in 26 and 27.
+        /// 4 to 6, plus hydrogen atoms bi and bi×xi in 26 and 27.
         /// </summary>
         internal void AddUserDefined(List<UserDefined> userDefineds, Sheet_Tables sheet_Tables)
         {
@@ -308,17 +309,17 @@ namespace PelteTor.Modules.ISO6976
 
                 // An unknown component gives j = -1; the lookup then matches any row whose index
                 // is stored as an int.
-                var P=sheet_Tables.GetP(j,out var Mi);
+                var P=sheet_Tables.GetP(j,out var bi);
                 P.ForEach(x =>
                 {
                     table[indexR + i, colst++] = x;
                 });
 
-                //由组分j贡献的摩尔质量
-                table[indexR + i, 26] = Mi;
+                //组分i的氢原子数
+                table[indexR + i, 26] = bi;
 
-                //由组分i贡献的摩尔质量*摩尔比
-                table[indexR + i, 27] = Mi * userDefineds[i].xi;
+                //组分i的氢原子数*摩尔比
+                table[indexR + i, 27] = bi * userDefineds[i].xi;
 
             }
         }
@@ -348,94 +349,82 @@ namespace PelteTor.Modules.ISO6976
         }
 
         /// <summary>
-        /// Uses the value in column 10, which UpdateHvN fills, divided by the square root of
-        /// relative density G.
+        /// Net volumetric value Hv_N divided by the square root of relative density G.
         /// </summary>
         private void UpdateWN()
         {
-            var Hc_N = Convert.ToDouble(table[1, 10]);
+            var Hv_N = Convert.ToDouble(table[1, 10]);
             var G = Convert.ToDouble(table[1, 12]);
-            var Wn = Hc_N / Math.Sqrt(G);
-            table[1, 14] = Wn;
+            table[1, 14] = Hv_N / Math.Sqrt(G);
         }
 
         private void UpdateWG()
         {
-            var Hc_G = Convert.ToDouble(table[1, 9 ]);
+            var Hv_G = Convert.ToDouble(table[1, 9]);
             var G = Convert.ToDouble(table[1, 12]);
-            var Wg = Hc_G / Math.Sqrt(G);
-            table[1, 13] = Wg;
+            table[1, 13] = Hv_G / Math.Sqrt(G);
         }
 
         /// <summary>
-        /// G = Mair-term / Mair × M / z; for an ideal gas z = 1, so G is the ratio of molar masses
-        /// scaled by those two auxiliary values.
+        /// G = Z_air / M_air × M / z; for an ideal gas z = 1, so G is the ratio of molar masses
+        /// scaled by the compression factor of air.
         /// </summary>
         private void UpdateG()
         {
             var dry_air_mole_mass_m = Convert.ToDouble(sheet_AuxilaryData.table[11, 2]);
-            var M = Convert.ToDouble(sheet_AuxilaryData.table[12, 2]);
-            var M1 = Convert.ToDouble(table[1, 2]);
+            var Z_air = Convert.ToDouble(sheet_AuxilaryData.table[12, 2]);
+            var M = Convert.ToDouble(table[1, 2]);
             var z = Convert.ToDouble(table[1, 5]);
 
-            var P = M / dry_air_mole_mass_m * M1 / z;
-            table[1, 12] = P;
+            table[1, 12] = Z_air / dry_air_mole_mass_m * M / z;
         }
 
         /// <summary>
-        /// Density D = M / (z × R) / 1000, with R being the temperature-over-pressure term from
-        /// Sett2.
+        /// Density D = M / (z × V) / 1000, with V the molar volume from Sett2.
         /// </summary>
         private void UpdateD()
         {
-            var M1 = Convert.ToDouble(table[1, 2]);
+            var M = Convert.ToDouble(table[1, 2]);
             var z = Convert.ToDouble(table[1, 5]);
-            var R = Convert.ToDouble(sheet_AuxilaryData.table[13, 2]);
-            var P = M1 / (z * R) / 1000;
-            table[1, 11] = P;
-
-      
+            var V = Convert.ToDouble(sheet_AuxilaryData.table[13, 2]);
+            table[1, 11] = M / (z * V) / 1000;
         }
 
         private void UpdateHvN()
         {
             var Hc_N = Convert.ToDouble(table[1, 6]);
             var z = Convert.ToDouble(table[1, 5]);
-            var R = Convert.ToDouble(sheet_AuxilaryData.table[13, 2]);
-            var P = Hc_N / (z * R) / 1000;
-            table[1, 10] = P;
+            var V = Convert.ToDouble(sheet_AuxilaryData.table[13, 2]);
+            table[1, 10] = Hc_N / (z * V) / 1000;
         }
         private void UpdateHvG()
         {
             var Hc_G = Convert.ToDouble(table[1, 4]);
             var z = Convert.ToDouble(table[1, 5]);
-            var R = Convert.ToDouble(sheet_AuxilaryData.table[13, 2]);
-            var P = Hc_G / (z * R)/1000;
-            table[1, 9] = P;
+            var V = Convert.ToDouble(sheet_AuxilaryData.table[13, 2]);
+            table[1, 9] = Hc_G / (z * V) / 1000;
         }
 
         private void UpdateHmN()
         {
             var M = Convert.ToDouble(table[1, 2]);
-            var Hc_N = Convert.ToDouble(table[1, 6]) / M;
-            table[1, 8] = Hc_N;
+            table[1, 8] = Convert.ToDouble(table[1, 6]) / M;
         }
         private void UpdateHmG()
         {
             var M = Convert.ToDouble(table[1, 2]);
-            var Hc_G = Convert.ToDouble(table[1, 4])/M;
-            table[1, 7] = Hc_G;
+            table[1, 7] = Convert.ToDouble(table[1, 4]) / M;
         }
 
         /// <summary>
-        /// Net value = gross − (water term / 2) × Σ column 27.
+        /// Net value = gross − (L° / 2) × Σ column 27, L° being the enthalpy of vaporisation of
+        /// water.
         /// </summary>
         private void UpdateHcN()
         {
-            var h_q_w = Convert.ToDouble(sheet_AuxilaryData.table[14, 2]);
+            var L = Convert.ToDouble(sheet_AuxilaryData.table[14, 2]);
             var sum = SUM(GetDoubles(27, 8, 67));
-            var Hc_N = Convert.ToDouble(table[1, 4]) - (h_q_w / 2) * sum;
-            table[1, 6] = Hc_N;
+            table[1, 6] = Convert.ToDouble(table[1, 4]) - (L / 2) * sum;
         }
 
         private double SUM(double[] array)
@@ -471,7 +460,7 @@ namespace PelteTor.Modules.ISO6976
         {
             var arr1 = GetDoubles(2, 8, 67);
             var arr2 = GetDoubles(5, 8, 67);
-            var s = SUMPRODUCT(arr1, arr2); ;
+            var s = SUMPRODUCT(arr1, arr2);
             table[1, 3] = s;
         }
 
@@ -489,8 +478,7 @@ namespace PelteTor.Modules.ISO6976
         /// </summary>
         private double SUMPRODUCT(double[] array1, double[] array2)
         {
-            var result = array1.Zip(array2, (a, b) => a * b).Sum();
-            return result;
+            return array1.Zip(array2, (a, b) => a * b).Sum();
         }
 
         /// <summary>
@@ -539,7 +527,7 @@ namespace PelteTor.Modules.ISO6976
                         var cell = row.GetCell(colIndex);
                         if (cell != null)
                         {
-                            table[rowIndex, colIndex] = (ExcelHelp.GetValue(cell));
+                            table[rowIndex, colIndex] = ExcelHelp.GetValue(cell);
                         }
                     }
                 }
@@ -566,7 +554,7 @@ namespace PelteTor.Modules.ISO6976
                         var cell = row.GetCell(colIndex);
                         if (cell != null)
                         {
-                            table[rowIndex, colIndex] = (ExcelHelp.GetValue(cell));
+                            table[rowIndex, colIndex] = ExcelHelp.GetValue(cell);
                         }
                     }
                 }
@@ -596,7 +584,7 @@ namespace PelteTor.Modules.ISO6976
                         var cell = row.GetCell(colIndex);
                         if (cell != null)
                         {
-                            table[rowIndex, colIndex] = (ExcelHelp.GetValue(cell));
+                            table[rowIndex, colIndex] = ExcelHelp.GetValue(cell);
                         }
                     }
                 }
@@ -681,8 +669,8 @@ namespace PelteTor.Modules.ISO6976
     }
 
     /// <summary>
-    /// Cached component table: column 0 index j, column 2 name, column 3 molar mass, 6 the value
-    /// returned as Mi, and temperature-dependent columns from 10.
+    /// Cached component table: column 0 index j, column 2 name, column 3 molar mass, 6 hydrogen
+    /// atoms bi, and temperature-dependent columns from 10.
     /// </summary>
     class Sheet_Tables
     {
@@ -705,7 +693,7 @@ namespace PelteTor.Modules.ISO6976
                         var cell = row.GetCell(colIndex);
                         if (cell != null)
                         {
-                            table[rowIndex, colIndex] = (ExcelHelp.GetValue(cell));
+                            table[rowIndex, colIndex] = ExcelHelp.GetValue(cell);
                         }
                     }
                 }
@@ -748,9 +736,9 @@ namespace PelteTor.Modules.ISO6976
         /// Columns Ct + 10 and Zt + 16 pick the entries for the metering and combustion temperature
         /// types set by Sett2 and Sett1.
         /// </summary>
-        internal List<double> GetP(int j, out double Mi)
+        internal List<double> GetP(int j, out double bi)
         {
-            Mi = 0;
+            bi = 0;
             int Zt = Convert.ToInt32(sheet_AuxilaryData.table[4, 2]);
             int Ct = Convert.ToInt32(sheet_AuxilaryData.table[5, 2]);
             List<double> arr = new List<double>();
@@ -769,14 +757,10 @@ namespace PelteTor.Modules.ISO6976
                 {
                     continue;
                 }
-                var Mi_ = Convert.ToDouble(table[i, 3]);
-                arr.Add(Mi_);
-                var bi = Convert.ToDouble(table[i, Ct + 10]);
-                arr.Add(bi);
-                var ci = Convert.ToDouble(table[i, Zt + 16]);
-                arr.Add(ci);
-                var d = Convert.ToDouble(table[i, 6]);
-                Mi = d;
+                arr.Add(Convert.ToDouble(table[i, 3]));
+                arr.Add(Convert.ToDouble(table[i, Ct + 10]));
+                arr.Add(Convert.ToDouble(table[i, Zt + 16]));
+                bi = Convert.ToDouble(table[i, 6]);
             }
             return arr;
         }

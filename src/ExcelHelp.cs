@@ -13,21 +13,21 @@ namespace PelteTor.Modules.ISO6976
         {
             if (cell.CellType == CellType.String)
             {
-                return (cell.StringCellValue);
+                return cell.StringCellValue;
             }
             else if (cell.CellType == CellType.Numeric)
             {
-                return (cell.NumericCellValue);
+                return cell.NumericCellValue;
             }
             else if (cell.CellType == CellType.Formula)
             {
                 if (cell.CachedFormulaResultType == CellType.Numeric)
                 {
-                    return (cell.NumericCellValue);
+                    return cell.NumericCellValue;
                 }
                 else if (cell.CachedFormulaResultType == CellType.String)
                 {
-                    return (cell.StringCellValue);
+                    return cell.StringCellValue;
                 }
             }
 

@@ -164,17 +164,17 @@ namespace PelteTor.Modules.ISO6976
             }
             else if (cell.CellType == CellType.Numeric)
             {
-                return (cell.NumericCellValue);
+                return cell.NumericCellValue;
             }
             else if (cell.CellType == CellType.Formula)
             {
                 if (cell.CachedFormulaResultType == CellType.Numeric)
                 {
-                    return (cell.NumericCellValue);
+                    return cell.NumericCellValue;
                 }
                 else if (cell.CachedFormulaResultType == CellType.String)
                 {
-                    return (cell.StringCellValue);
+                    return cell.StringCellValue;
                 }
             }
 
@@ -208,13 +208,13 @@ namespace PelteTor.Modules.ISO6976
                     Summary.GetRow(x).Cells.GetRange(5, 13).ForEach(c =>
                     {
                         var adr = c.Address.FormatAsString();
-                        var sd = GetValue(c);
+                        var value = GetValue(c);
                         // A repeated address is kept once; the row still gets an empty entry so
                         // column positions stay aligned.
-                        if (keyValuePairs.TryAdd(adr, sd))
+                        if (keyValuePairs.TryAdd(adr, value))
                         {
-                            Console.WriteLine(adr + ":" + sd);
-                            arr.Add(sd);
+                            Console.WriteLine(adr + ":" + value);
+                            arr.Add(value);
                         }
                         else
                         {
